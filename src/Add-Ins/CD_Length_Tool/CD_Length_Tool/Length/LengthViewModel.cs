@@ -22,17 +22,17 @@ namespace CriticalDimension
         private Data2D                     m_Data2D           = null;
         private Data2D                     m_IntensiyData2D   = null;
         private Data1D                     m_Data1D           = null;
-        private UVLength                   m_UVLength         = null;
+        private UVLength                   m_UVLength         = new UVLength();
         private string                     m_sLength          = null;
 
-        private UVPoint               m_uvPoint1        = null;
+        private UVPoint               m_uvPoint1        = new UVPoint();
         private DelegateCommand       m_comLengthOnXYPlane    = null;
 
         private string                m_sPoint1X        = "N/A";
         private string                m_sPoint1Y        = "N/A";
         private string                m_sPoint1Z        = "N/A";
 
-        private UVPoint               m_uvPoint2        = null;
+        private UVPoint               m_uvPoint2        = new UVPoint();
         private DelegateCommand       m_comLengthOnXZPlane = null;
 
         private string                m_sPoint2X        = "N/A";
@@ -574,12 +574,12 @@ namespace CriticalDimension
         public bool CanCalculateLengthData(UVPointXY point1, UVPointXY point2)
         {
             TUnitized X1 = point1.uvX;
-            TUnitized Y1 = point2.uvY;
+            TUnitized Y1 = point1.uvY;
             UnitDescriptor descX1 = null;
             UnitDescriptor descY1 = null;
 
-            TUnitized X2 = ViewService.Point2.uvX;
-            TUnitized Y2 = ViewService.Point2.uvY;
+            TUnitized X2 = point2.uvX;
+            TUnitized Y2 = point2.uvY;
             UnitDescriptor descX2 = null;
             UnitDescriptor descY2 = null;
 
@@ -692,8 +692,8 @@ namespace CriticalDimension
 
         public bool CanCalculateLengthDataOnYZPlane()
         {
-            UVPointXY uvPoint1 = new UVPointXY(Point1.uvX, Point1.uvZ);
-            UVPointXY uvPoint2 = new UVPointXY(Point2.uvX, Point2.uvZ);
+            UVPointXY uvPoint1 = new UVPointXY(Point1.uvY, Point1.uvZ);
+            UVPointXY uvPoint2 = new UVPointXY(Point2.uvY, Point2.uvZ);
 
             return CanCalculateLengthData(uvPoint1, uvPoint2);
         }

@@ -127,7 +127,7 @@ namespace CriticalDimension
 
         #region UVPointLabelLocation
 
-        public static readonly DependencyProperty UVPointLabelLocationProperty = DependencyProperty.Register("UVPointLabelLocation", typeof(UVPoint), typeof(LengthRender));
+        public static readonly DependencyProperty UVPointLabelLocationProperty = DependencyProperty.Register("UVPointLabelLocation", typeof(UVPoint), typeof(LengthRender), new FrameworkPropertyMetadata(new UVPoint()));
 
         public UVPoint UVPointLabelLocation
         {
@@ -145,7 +145,7 @@ namespace CriticalDimension
 
         #region UVDatumLabelLocation
 
-        public static readonly DependencyProperty UVDatumLabelLocationProperty = DependencyProperty.Register("UVDatumLabelLocation", typeof(UVPoint), typeof(LengthRender));
+        public static readonly DependencyProperty UVDatumLabelLocationProperty = DependencyProperty.Register("UVDatumLabelLocation", typeof(UVPoint), typeof(LengthRender), new FrameworkPropertyMetadata(new UVPoint()));
 
         public UVPoint UVDatumLabelLocation
         {
