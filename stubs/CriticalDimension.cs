@@ -1,6 +1,7 @@
 // Stand-in for the measurement program's SDK (the CD framework in namespace CriticalDimension),
 // which can't be had: the types a CD plug-in is built on, with only the members that the Length tool calls.
 using System;
+using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -147,6 +148,21 @@ namespace CriticalDimension
     /// </summary>
     public interface CDUserControlInterface
     {
+        CriticalDimensionRender CDRender { get; }
+
+        ParentCDControlInterface ParenControl { get; set; }
+
+        void SetCDDatumLabelCollection( ObservableCollection<string> p_CDDatumLabelCollection );
+
+        void SetData2D( Data2D p_surfaceData );
+
+        void SetParentRender( CDPlotInterface p_CDMainPlot, VisualCollection p_VisualCollection );
+
+        void RemoveRenderLayer( VisualCollection p_VisualCollection );
+
+        CriticalDimensionData GetCDData();
+
+        bool SaveCD( DataContainer p_DataContainer, int p_ID );
     }
 
     /// <summary>
