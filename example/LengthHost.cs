@@ -31,7 +31,6 @@ namespace LengthHost
 
         private readonly CDDataSelFormatViewModel m_CDDataSelFormatViewModel = new CDDataSelFormatViewModel();
         private readonly SamplePlot m_Plot = new SamplePlot();
-        private readonly CDUserControlInterface m_Controller;
 
         #endregion
 
@@ -45,13 +44,13 @@ namespace LengthHost
             Title = entity.GetCDType();
             Icon = entity.GetIcon();
 
-            m_Controller = entity.GetEntityController();
-            m_Controller.SetCDDatumLabelCollection( new ObservableCollection<string>() );
-            m_Controller.SetData2D( new Data2D() );
-            m_Controller.ParenControl = this;
-            m_Controller.SetParentRender( m_Plot, m_Plot.Visuals );
+            CDUserControlInterface controller = entity.GetEntityController();
+            controller.SetCDDatumLabelCollection( new ObservableCollection<string>() );
+            controller.SetData2D( new Data2D() );
+            controller.ParenControl = this;
+            controller.SetParentRender( m_Plot, m_Plot.Visuals );
 
-            CriticalDimensionRender render = m_Controller.CDRender;
+            CriticalDimensionRender render = controller.CDRender;
             m_Plot.MouseDown += render.Plot_MouseDown;
             m_Plot.MouseMove += render.Plot_MouseMove;
             m_Plot.MouseUp += render.Plot_MouseUp;
@@ -59,7 +58,7 @@ namespace LengthHost
             m_Plot.MouseLeave += render.Plot_MouseLeave;
 
             DockPanel panel = new DockPanel();
-            UIElement control = (UIElement)m_Controller;
+            UIElement control = (UIElement)controller;
             DockPanel.SetDock( control, Dock.Right );
             panel.Children.Add( control );
             panel.Children.Add( m_Plot );
