@@ -44,6 +44,10 @@ namespace Length.Tests
             Assert.Equal( "12.000 mm", m_ViewModel.Point2Z );
             Assert.Same( m_ViewModel.UVLengthData, m_Service.LengthData );
             Assert.Equal( 5.0, m_Service.LengthData.uvLength.GetValue( "mm" ), 9 );
+
+            // a new first point against the same second point is measured again
+            m_ViewModel.Point1 = Point( 3, 0, 0, "mm" );
+            Assert.Equal( "4.000 mm", m_ViewModel.Length );
         }
 
         [Fact]

@@ -235,6 +235,8 @@ namespace CriticalDimension
                     else
                         Point1Z = "N/A";
                 }
+
+                CalculateLength();
             }
         }
 

@@ -257,7 +257,7 @@ namespace CriticalDimension
         {
             string newDatumLabel = null;
 
-            if (m_LengthViewModel != null && m_CDDatumLabelCollection != null && m_LengthViewModel.IsDatum)
+            if (m_LengthViewModel != null && m_CDDatumLabelCollection != null && !m_LengthViewModel.IsDatum)
             {
                 newDatumLabel = m_LengthViewModel.DatumLabel;
                 if (newDatumLabel != null && m_CDDatumLabelCollection.Contains(newDatumLabel) == true)
@@ -377,12 +377,12 @@ namespace CriticalDimension
         /// </summary>
         public bool LoadCD(DataContainer p_DataContainer)
         {
-            m_bLoadingCD = true;
-
             if (p_DataContainer == null)
             {
                 return false;
             }
+
+            m_bLoadingCD = true;
 
             DataContainer viewModelContainer = p_DataContainer.Get(@"ViewModel") as DataContainer;
             if (viewModelContainer != null && m_LengthViewModel != null)
@@ -397,6 +397,7 @@ namespace CriticalDimension
                 m_LengthRender.LoadCD(renderContainer);
             }
 
+            m_bLoadingCD = false;
             return true;
         }
 

@@ -231,7 +231,7 @@ namespace CriticalDimension
         private string m_sDataTypeView = "Measurement";
         private Color m_DisplayColor = Colors.White;
         private Color m_CDEditDisplayColor = Colors.Yellow;
-        private Color m_CDFailDisplayColor = Colors.White;
+        private Color m_CDFailDisplayColor = Colors.Blue;
         private string m_sPenLineWidth = "2.0";
         private string m_sLengthUnits = "mm";
         private string m_sLengthDecimalPlace = "3";
@@ -287,7 +287,7 @@ namespace CriticalDimension
 
                     if (render.m_sPenLineWidth != null)
                     {
-                        render.m_dPenWidth = Convert.ToDouble(render.m_sPenLineWidth);
+                        render.m_dPenWidth = Convert.ToDouble(render.m_sPenLineWidth, CultureInfo.InvariantCulture);
                     }
                 }
                 else if (e.Property == LengthUnitsProperty)
@@ -322,7 +322,7 @@ namespace CriticalDimension
                     render.m_sLengthDecimalPlace = e.NewValue as string;
 
                     int iValue = 3;
-                    bool bOk = int.TryParse(render.m_sLengthDecimalPlace, out iValue);
+                    bool bOk = int.TryParse(render.m_sLengthDecimalPlace, NumberStyles.Float, CultureInfo.InvariantCulture, out iValue);
                     if (bOk)
                     {
                         render.m_iLengthDecimalPlace = iValue;
@@ -373,7 +373,7 @@ namespace CriticalDimension
                 else if (e.Property == CDFailDisplayColorProperty)
                 {
                     render.m_CDFailDisplayColor = (Color)e.NewValue;
-                    if (render.IsFailCD)
+                    if (render.IsFailCD && !render.m_bVisible)
                     {
                         render.m_CurrentSolidColorBrush = new SolidColorBrush(render.m_CDFailDisplayColor);
                     }
