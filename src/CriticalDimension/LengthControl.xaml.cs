@@ -145,9 +145,9 @@ namespace CriticalDimension
                 Binding lengthDpBinding = new Binding("LengthDecimalPlace");
                 lengthDpBinding.Source = p_CDDataSelFormatViewModel;
                 m_LengthRender.SetBinding(LengthRender.LengthDecimalPlaceProperty, lengthDpBinding);
-                Binding angelUnitsBinding = new Binding("AngleUnits");
-                angelUnitsBinding.Source = p_CDDataSelFormatViewModel;
-                m_LengthRender.SetBinding(LengthRender.AngleUnitsProperty, angelUnitsBinding);
+                Binding angleUnitsBinding = new Binding("AngleUnits");
+                angleUnitsBinding.Source = p_CDDataSelFormatViewModel;
+                m_LengthRender.SetBinding(LengthRender.AngleUnitsProperty, angleUnitsBinding);
                 Binding angleDpBinding = new Binding("AngleDecimalPlace");
                 angleDpBinding.Source = p_CDDataSelFormatViewModel;
                 m_LengthRender.SetBinding(LengthRender.AngleDecimalPlaceProperty, angleDpBinding);
@@ -353,7 +353,7 @@ namespace CriticalDimension
                 return false;
             }
 
-            String keyORg = "Length_" + p_ID;
+            String cdKey = "Length_" + p_ID;
 
             if (viewModelContainer != null && m_LengthViewModel != null)
             {
@@ -367,7 +367,7 @@ namespace CriticalDimension
                 cdContainer.Put(@"ViewModelRender", renderContainer);
             }
 
-            p_DataContainer.Put(keyORg, cdContainer);
+            p_DataContainer.Put(cdKey, cdContainer);
 
             return true;
         }

@@ -215,9 +215,9 @@ namespace CriticalDimension
             UVPointXY endPositionYZ = new UVPointXY( p_utPoint2.uvY, p_utPoint2.uvZ );
 
             //Y-Z平面の視点から見て、長さを測る
-            TUnitized tzLengthSpanZY = CalculateLength( startPositionYZ, endPositionYZ );
+            TUnitized tzLengthSpanYZ = CalculateLength( startPositionYZ, endPositionYZ );
 
-            UVLength yzLengthData = new UVLength( p_utPoint1, p_utPoint2, tzLengthSpanZY );
+            UVLength yzLengthData = new UVLength( p_utPoint1, p_utPoint2, tzLengthSpanYZ );
 
             return yzLengthData;
         }

@@ -661,14 +661,14 @@ namespace CriticalDimension
                         if (null != this.TolLength &&
                             null != this.NominalLength)
                         {
-                            VcaCLR.Core.UnitDescriptor tleUnitDesc = this.TolLength.Units;
+                            VcaCLR.Core.UnitDescriptor tolUnitDesc = this.TolLength.Units;
                             VcaCLR.Core.UnitDescriptor nominalUnitDesc = this.NominalLength.Units;
 
-                            if (null != tleUnitDesc &&
+                            if (null != tolUnitDesc &&
                                 null != nominalUnitDesc &&
                                 null != m_LengthUnitDes &&
-                                 tleUnitDesc.IsDimensionallyEquivalent(nominalUnitDesc) &&
-                                 tleUnitDesc.IsDimensionallyEquivalent(m_LengthUnitDes))
+                                 tolUnitDesc.IsDimensionallyEquivalent(nominalUnitDesc) &&
+                                 tolUnitDesc.IsDimensionallyEquivalent(m_LengthUnitDes))
                             {
                                 double nominalValue = Math.Round(this.NominalLength.GetValue(m_LengthUnitDes), m_iLengthDecimalPlace);
                                 double tolValue = Math.Round(this.TolLength.GetValue(m_LengthUnitDes), m_iLengthDecimalPlace);
@@ -691,8 +691,8 @@ namespace CriticalDimension
                             VcaCLR.Core.UnitDescriptor unitDesc = this.UTLengthData.uvLength.Units;
                             if ( null != unitDesc && unitDesc.IsDimensionallyEquivalent(m_LengthUnitDes))
                             {
-                                double nominalValue = Math.Round(this.UTLengthData.uvLength.GetValue(m_LengthUnitDes), m_iLengthDecimalPlace);
-                                lengthToString = nominalValue.ToString();
+                                double lengthValue = Math.Round(this.UTLengthData.uvLength.GetValue(m_LengthUnitDes), m_iLengthDecimalPlace);
+                                lengthToString = lengthValue.ToString();
                             }
                         }
                         formattedText = new FormattedText(lengthToString, CultureInfo.CurrentCulture, FlowDirection.LeftToRight, new Typeface("Segoe UI"), 12, Brushes.Black);
@@ -1236,17 +1236,17 @@ namespace CriticalDimension
                     if (!isDrawEnded)
                     {
                         Point p = e.GetPosition(element);
-                        UVPoint uvPonit = m_CDMainPlot.ReturnUVPoint(p);
+                        UVPoint uvPoint = m_CDMainPlot.ReturnUVPoint(p);
                         if (!isPoint1Set)
                         {
                             isDrawEnded = false;
-                            this.UVPoint1 = uvPonit;
+                            this.UVPoint1 = uvPoint;
                             isPoint1Set = true;
                         }
                         else
                         {
                             isDrawEnded = true;
-                            this.UVPoint2 = uvPonit;
+                            this.UVPoint2 = uvPoint;
                             isPoint1Set = false;
                         }
                     }
@@ -1260,8 +1260,8 @@ namespace CriticalDimension
             if (element != null && isPoint1Set)
             {
                 Point p = e.GetPosition(element);
-                UVPoint uvPonit = m_CDMainPlot.ReturnUVPoint(p);
-                this.UVPoint2 = uvPonit;
+                UVPoint uvPoint = m_CDMainPlot.ReturnUVPoint(p);
+                this.UVPoint2 = uvPoint;
             }
             else if (element != null && isLeftMouseDown)
             {

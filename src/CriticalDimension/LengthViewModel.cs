@@ -20,7 +20,7 @@ namespace CriticalDimension
         private bool                       m_bDatum           = false;
         private string                     m_sDatumLabel      = null;
         private Data2D                     m_Data2D           = null;
-        private Data2D                     m_IntensiyData2D   = null;
+        private Data2D                     m_IntensityData2D   = null;
         private Data1D                     m_Data1D           = null;
         private UVLength                   m_UVLength         = new UVLength();
         private string                     m_sLength          = null;
@@ -142,11 +142,11 @@ namespace CriticalDimension
         {
             get
             {
-                return m_IntensiyData2D;
+                return m_IntensityData2D;
             }
             set
             {
-                m_IntensiyData2D = value;
+                m_IntensityData2D = value;
                 RaisePropertyChanged("CurrentIntensityData2D");
             }
         }
