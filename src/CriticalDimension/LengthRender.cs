@@ -511,9 +511,9 @@ namespace CriticalDimension
         {
             if (Point1_1.X != Point1_0.X && Point2_1.X != Point2_0.X)
             {
-                double slope1 = 1.0 * (Point1_1.Y - Point1_0.Y) / (Point1_1.X - Point1_0.X);
+                double slope1 = (Point1_1.Y - Point1_0.Y) / (Point1_1.X - Point1_0.X);
                 double slope_b1 = Point1_1.Y - slope1 * Point1_1.X;
-                double slope2 = 1.0 * (Point2_1.Y - Point2_0.Y) / (Point2_1.X - Point2_0.X);
+                double slope2 = (Point2_1.Y - Point2_0.Y) / (Point2_1.X - Point2_0.X);
                 double slope_b2 = Point2_1.Y - slope2 * Point2_1.X;
 
                 if (slope1 != slope2)
@@ -537,7 +537,7 @@ namespace CriticalDimension
             }
             else if(Point1_1.X == Point1_0.X && Point2_1.X != Point2_0.X)
             {
-                double slope2 = 1.0 * (Point2_1.Y - Point2_0.Y) / (Point2_1.X - Point2_0.X);
+                double slope2 = (Point2_1.Y - Point2_0.Y) / (Point2_1.X - Point2_0.X);
                 double slope_b2 = Point2_1.Y - slope2 * Point2_1.X;
 
                 Point point = new Point();
@@ -548,7 +548,7 @@ namespace CriticalDimension
             }
             else if (Point1_1.X != Point1_0.X && Point2_1.X == Point2_0.X)
             {
-                double slope1 = 1.0 * (Point1_1.Y - Point1_0.Y) / (Point1_1.X - Point1_0.X);
+                double slope1 = (Point1_1.Y - Point1_0.Y) / (Point1_1.X - Point1_0.X);
                 double slope_b1 = Point1_1.Y - slope1 * Point1_1.X;
 
                 Point point = new Point();
@@ -643,7 +643,6 @@ namespace CriticalDimension
                 Point sourcePoint1 = m_CDMainPlot.ReturnSourcePoint(uvPoint1);
                 Point sourcePoint2 = m_CDMainPlot.ReturnSourcePoint(uvPoint2);
 
-                CombinedGeometry myCombinedGeometry = new CombinedGeometry();
                 DrawingContext drawingContext = m_drawVisual.RenderOpen();
 
                 Rect rect = m_CDMainPlot.GetContentBound();
@@ -734,7 +733,6 @@ namespace CriticalDimension
 
                         double width = 1.5;
                         double triHeight1 = width * 7.5957541127251;
-                        double triHeight2 = width * 2.8867513764483;
 
                         Point tlPoint = new Point(sourcePoint1.X + lengthwidth - triHeight1, sourcePoint1.Y + resultLengthByYaxis + sign * 20);
                         if (sourcePoint1.Y > labelPoint.Y)
@@ -783,11 +781,6 @@ namespace CriticalDimension
                         Point ptLabelRt = new Point(ptLabelLt.X + 2 * tempdisLabelLocation, ptLabelLt.Y);
                         Point ptLabelLb = new Point(ptLabelRt.X, ptLabelRt.Y - 2 * scaleTextHeight2);
                         Point ptLabelRb = new Point(ptLabelLt.X, ptLabelLb.Y);
-
-                        LineGeometry LabelLine1 = new LineGeometry(ptLabelLt, ptLabelRt);
-                        LineGeometry LabelLine2 = new LineGeometry(ptLabelRt, ptLabelLb);
-                        LineGeometry LabelLine3 = new LineGeometry(ptLabelLb, ptLabelRb);
-                        LineGeometry LabelLine4 = new LineGeometry(ptLabelRb, ptLabelLt);
 
                         Point center = new Point(labelRect.X + labelRect.Width / 2, labelRect.Y + labelRect.Height / 2);
                         Point ptLt = new Point(ptLabelLt.X - center.X, ptLabelLt.Y - center.Y);
@@ -884,7 +877,6 @@ namespace CriticalDimension
 
                         double width = 1.5;
                         double triHeight1 = width * 7.5957541127251;
-                        double triHeight2 = width * 2.8867513764483;
 
                         Point tlPoint = new Point(sourcePoint1.X + lengthwidth, sourcePoint1.Y + resultLengthByYaxis + sign * 20);
                         if (sourcePoint1.Y > labelPoint.Y)
@@ -957,12 +949,6 @@ namespace CriticalDimension
                         Point ptLabelLb = new Point(ptLabelRt.X, ptLabelRt.Y - 2 * scaleTextHeight);
                         Point ptLabelRb = new Point(ptLabelLt.X, ptLabelLb.Y);
 
-                        LineGeometry LabelLine1 = new LineGeometry(ptLabelLt, ptLabelRt);
-                        LineGeometry LabelLine2 = new LineGeometry(ptLabelRt, ptLabelLb);
-                        LineGeometry LabelLine3 = new LineGeometry(ptLabelLb, ptLabelRb);
-                        LineGeometry LabelLine4 = new LineGeometry(ptLabelRb, ptLabelLt);
-
-
                         Point center = new Point(labelRect.X + labelRect.Width / 2, labelRect.Y + labelRect.Height / 2);
                         Point ptLt = new Point(ptLabelLt.X - center.X, ptLabelLt.Y - center.Y);
                         Point ptRt = new Point(ptLabelRt.X - center.X, ptLabelRt.Y - center.Y);
@@ -1031,7 +1017,6 @@ namespace CriticalDimension
                 Point sourcePoint1 = m_CDMainPlot.ReturnSourcePoint(uvPoint1);
                 Point sourcePoint2 = m_CDMainPlot.ReturnSourcePoint(uvPoint2);
 
-                CombinedGeometry myCombinedGeometry = new CombinedGeometry();
                 DrawingContext drawingContext = m_drawVisual.RenderOpen();
 
                 Rect rect = m_CDMainPlot.GetContentBound();
