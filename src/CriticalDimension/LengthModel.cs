@@ -179,9 +179,7 @@ namespace CriticalDimension
             //X-Y平面の視点から見て、長さを測る
             TUnitized tzLengthSpanXY = CalculateLength( startPositionXY, endPositionXY );
 
-            UVLength xyLengthData = new UVLength( p_utPoint1, p_utPoint2, tzLengthSpanXY );
-
-            return xyLengthData;
+            return new UVLength( p_utPoint1, p_utPoint2, tzLengthSpanXY );
         }
 
         /// <summary>
@@ -198,9 +196,7 @@ namespace CriticalDimension
             //X-Z平面の視点から見て、長さを測る
             TUnitized tzLengthSpanXZ = CalculateLength( startPositionXZ, endPositionXZ );
 
-            UVLength xzLengthData = new UVLength( p_utPoint1, p_utPoint2, tzLengthSpanXZ );
-
-            return xzLengthData;
+            return new UVLength( p_utPoint1, p_utPoint2, tzLengthSpanXZ );
         }
 
         /// <summary>
@@ -217,9 +213,7 @@ namespace CriticalDimension
             //Y-Z平面の視点から見て、長さを測る
             TUnitized tzLengthSpanYZ = CalculateLength( startPositionYZ, endPositionYZ );
 
-            UVLength yzLengthData = new UVLength( p_utPoint1, p_utPoint2, tzLengthSpanYZ );
-
-            return yzLengthData;
+            return new UVLength( p_utPoint1, p_utPoint2, tzLengthSpanYZ );
         }
 
         /// <summary>

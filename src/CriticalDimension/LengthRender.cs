@@ -462,14 +462,12 @@ namespace CriticalDimension
 
         private double GetSourceAngle(System.Windows.Point p_point1, System.Windows.Point p_point2)
         {
-            double dAngle = Math.Atan2(p_point2.Y - p_point1.Y, p_point2.X - p_point1.X) * 180 / Math.PI;
-            return dAngle;
+            return Math.Atan2(p_point2.Y - p_point1.Y, p_point2.X - p_point1.X) * 180 / Math.PI;
         }
 
         private double GetDistance(System.Windows.Point p_point1, System.Windows.Point p_point2)
         {
-            double dDistance = Math.Sqrt(Math.Pow(p_point2.Y - p_point1.Y, 2) + Math.Pow(p_point2.X - p_point1.X, 2));
-            return dDistance;
+            return Math.Sqrt(Math.Pow(p_point2.Y - p_point1.Y, 2) + Math.Pow(p_point2.X - p_point1.X, 2));
         }
 
         private void OnChangeFormat()

@@ -835,14 +835,12 @@ namespace CriticalDimension
             TUnitized   nUvX1   = p_DataContainer.Get( "Point1X" ) as TUnitized;
             TUnitized   nUvY1   = p_DataContainer.Get( "Point1Y" ) as TUnitized;
             TUnitized   nUvZ1   = p_DataContainer.Get( "Point1Z" ) as TUnitized;
-            UVPoint     nUvPt1  = new UVPoint( nUvX1, nUvY1, nUvZ1 );
-            Point1                      = nUvPt1;
+            Point1 = new UVPoint( nUvX1, nUvY1, nUvZ1 );
 
             TUnitized   nUvX2   = p_DataContainer.Get( "Point2X" ) as TUnitized;
             TUnitized   nUvY2   = p_DataContainer.Get( "Point2Y" ) as TUnitized;
             TUnitized   nUvZ2   = p_DataContainer.Get( "Point2Z" ) as TUnitized;
-            UVPoint     uvPt2   = new UVPoint( nUvX2, nUvY2, nUvZ2 );
-            Point2                      = uvPt2;
+            Point2 = new UVPoint( nUvX2, nUvY2, nUvZ2 );
 
             return true;
         }
