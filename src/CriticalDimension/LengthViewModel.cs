@@ -20,7 +20,7 @@ namespace CriticalDimension
         private bool                       m_bDatum           = false;
         private string                     m_sDatumLabel      = null;
         private Data2D                     m_Data2D           = null;
-        private Data2D                     m_IntensityData2D   = null;
+        private Data2D                     m_IntensityData2D  = null;
         private Data1D                     m_Data1D           = null;
         private UVLength                   m_UVLength         = new UVLength();
         private string                     m_sLength          = null;
